@@ -71,6 +71,14 @@ namespace Fensanix.Foundation.Data.Sbo.BusinessObjects
             m_position++;
         }
 
+        /// <summary>
+        /// A field of a row; a row past the last one is a new record, whose fields are empty.
+        /// </summary>
+        internal object GetValue(int fieldIndex, int rowIndex)
+        {
+            return rowIndex < m_rows.Count ? m_rows[rowIndex][fieldIndex] : DBNull.Value;
+        }
+
         public void Dispose()
         {
         }

@@ -3,7 +3,6 @@
 // classes that the runtime attaches to it.
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.Drawing;
 using Fensanix.Foundation.Data.Sbo;
 using Fensanix.Foundation.Data.Sbo.BusinessObjects;
@@ -98,46 +97,31 @@ namespace Fensanix.Foundation.SboGui
         }
 
         /// <summary>
-        /// Loads the table's record with that DocEntry; a new record has one row of empty fields.
+        /// Loads the table's record with that DocEntry; a new record has none, and empty fields.
         /// </summary>
         internal void Load(PmxDbConnection connection, string tableName, int? docEntry)
         {
             string query = string.Format("SELECT * FROM {0} WHERE {1} = @p0", SqlCommandHelper.EscapeTableName(tableName), SqlCommandHelper.EscapeColumnName("DocEntry"));
-            var table = new DataTable();
             using (var command = connection.CreateCommand(query, docEntry))
             using (var reader = command.ExecuteReader())
             {
-                for (int i = 0; i < reader.FieldCount; i++)
-                {
-                    table.Columns.Add(reader.GetName(i), typeof(object));
-                }
-                while (reader.Read())
-                {
-                    var row = new object[reader.FieldCount];
-                    reader.GetValues(row);
-                    table.Rows.Add(row);
-                }
+                m_dataSources[tableName] = new SboDBDataSource(new SboRecordset(reader));
             }
-            if (table.Rows.Count == 0)
-            {
-                table.Rows.Add(table.NewRow());
-            }
-            m_dataSources[tableName] = new SboDBDataSource(table);
         }
     }
 
     public class SboDBDataSource
     {
-        private readonly DataTable m_table;
+        private readonly SboRecordset m_records;
 
-        internal SboDBDataSource(DataTable table)
+        internal SboDBDataSource(SboRecordset records)
         {
-            m_table = table;
+            m_records = records;
         }
 
         public string GetValue(int fieldIndex, int rowIndex)
         {
-            return Convert.ToString(m_table.Rows[rowIndex][fieldIndex], System.Globalization.CultureInfo.InvariantCulture);
+            return Convert.ToString(m_records.GetValue(fieldIndex, rowIndex), System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 }
