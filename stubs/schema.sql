@@ -10,14 +10,15 @@ INSERT INTO PMX_CNFG (Code, ConfigValue) VALUES ('WB_TNOE', '0'), ('WB_NECM', '0
 CREATE TABLE OPOR (DocEntry INTEGER PRIMARY KEY, DocNum INTEGER, CardCode TEXT, CardName TEXT,
     CreateDate DATETIME, DocDate DATETIME, DocDueDate DATETIME, Address2 TEXT, Comments TEXT,
     DocStatus TEXT DEFAULT 'O', U_PMX_WB_NEXP TEXT, U_PMX_WB_DEXP DATETIME, U_PMX_WB_SEAS TEXT);
-CREATE TABLE POR1 (DocEntry INTEGER, LineNum INTEGER, ItemCode TEXT, Quantity REAL, Price REAL,
+CREATE TABLE POR1 (DocEntry INTEGER, LineNum INTEGER, ItemCode TEXT, Quantity REAL, OpenQty REAL,
+    LineStatus TEXT DEFAULT 'O', Price REAL,
     Currency TEXT, DiscPrcnt REAL, CodeBars TEXT, WhsCode TEXT, BaseType INTEGER, BaseEntry INTEGER,
     BaseLine INTEGER, ObjType INTEGER DEFAULT 22, U_STN_COLO TEXT, U_STN_SIZE TEXT,
     PRIMARY KEY (DocEntry, LineNum));
 
 -- Sales orders
 CREATE TABLE ORDR (DocEntry INTEGER PRIMARY KEY, DocNum INTEGER, CardCode TEXT, TrnspCode INTEGER);
-CREATE TABLE RDR1 (DocEntry INTEGER, LineNum INTEGER, ItemCode TEXT, Quantity REAL,
+CREATE TABLE RDR1 (DocEntry INTEGER, LineNum INTEGER, ItemCode TEXT, Quantity REAL, OpenQty REAL,
     LineStatus TEXT DEFAULT 'O', ObjType INTEGER DEFAULT 17, PRIMARY KEY (DocEntry, LineNum));
 
 -- Goods receipts

@@ -42,14 +42,21 @@ namespace TelrofenHost
         {
             using (PmxDbConnection conn = PmxDbConnectionMgr.GI.GetOpenDbConnection(PmxDbConnectionType.Default))
             {
-                bool found = new SboPurchaseOrderInterface().ExportAll(conn, (fileName, fileBytes, userState) =>
+                try
                 {
-                    File.WriteAllBytes(Path.Combine(outFolder, fileName), fileBytes);
-                    Console.WriteLine(fileName);
-                });
-                if (!found)
+                    bool found = new SboPurchaseOrderInterface().ExportAll(conn, (fileName, fileBytes, userState) =>
+                    {
+                        File.WriteAllBytes(Path.Combine(outFolder, fileName), fileBytes);
+                        Console.WriteLine(fileName);
+                    });
+                    if (!found)
+                    {
+                        Console.WriteLine("No purchase orders found to export.");
+                    }
+                }
+                catch (Exception ex)
                 {
-                    Console.WriteLine("No purchase orders found to export.");
+                    Console.WriteLine("Export failed: " + ex.Message);
                 }
             }
         }

@@ -228,8 +228,8 @@ namespace Fensanix.Foundation.Data.Sbo.Providers
 {
     /// <summary>
     /// Reads and writes documents of one type in its header and line tables. Adding a document
-    /// closes the lines of the base document table that its lines are based on, as the host does
-    /// for sales orders.
+    /// takes its lines' quantities off the open quantities of the base lines that they are based
+    /// on, and closes a base line with none left, as the host does.
     /// </summary>
     public class SboDocumentProvider<TDocument, TLine>
         where TDocument : SboDocument, new()
@@ -293,10 +293,10 @@ namespace Fensanix.Foundation.Data.Sbo.Providers
                 Insert(m_lineTable, line);
                 if (m_baseLineTable != null)
                 {
-                    string close = string.Format("UPDATE {0} SET {1} = 'C' WHERE {2} = @p0 AND {3} = @p1",
+                    string close = string.Format("UPDATE {0} SET {4} = {4} - @p2, {1} = CASE WHEN {4} > @p2 THEN 'O' ELSE 'C' END WHERE {2} = @p0 AND {3} = @p1",
                         SqlCommandHelper.EscapeTableName(m_baseLineTable), SqlCommandHelper.EscapeColumnName("LineStatus"),
-                        SqlCommandHelper.EscapeColumnName("DocEntry"), SqlCommandHelper.EscapeColumnName("LineNum"));
-                    using (var command = m_connection.CreateCommand(close, line.BaseEntry, line.BaseLine))
+                        SqlCommandHelper.EscapeColumnName("DocEntry"), SqlCommandHelper.EscapeColumnName("LineNum"), SqlCommandHelper.EscapeColumnName("OpenQty"));
+                    using (var command = m_connection.CreateCommand(close, line.BaseEntry, line.BaseLine, line.Quantity))
                     {
                         command.ExecuteNonQuery();
                     }
@@ -350,7 +350,7 @@ namespace Fensanix.Foundation.Data.Sbo.Providers
 
     public class SboPurchaseDeliveryNoteProvider : SboDocumentProvider<SboPurchaseDeliveryNote, SboDocumentLine>
     {
-        public SboPurchaseDeliveryNoteProvider(PmxDbConnection connection) : base(connection, "OPDN", "PDN1", null) { }
+        public SboPurchaseDeliveryNoteProvider(PmxDbConnection connection) : base(connection, "OPDN", "PDN1", "POR1") { }
     }
 }
 

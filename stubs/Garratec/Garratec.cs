@@ -80,7 +80,8 @@ namespace Fensanix.Sbo.Garratec.Data.Providers
     }
 
     /// <summary>
-    /// Adding a sales delivery closes the sales order lines (RDR1) that it is based on.
+    /// Adding a sales delivery takes its quantities off the sales order lines (RDR1) that it is
+    /// based on.
     /// </summary>
     public class PmxSalesDeliveryNoteProvider : SboDocumentProvider<PmxSalesDeliveryNote, PmxSalesDeliveryNoteLine>
     {

@@ -34,7 +34,7 @@ namespace Telrofen.Tests
         public void Deliver_copies_the_receipt_lines_warehouse_fields_and_cuts_the_pmx_quantity(string received, string delivered)
         {
             var db = new CompanyDatabase();
-            db.Execute("UPDATE RDR1 SET Quantity = 6; INSERT INTO OPDN (DocEntry, DocNum, CardCode) VALUES (7, 7, 'S001');"
+            db.Execute("UPDATE RDR1 SET Quantity = 6, OpenQty = 6; INSERT INTO OPDN (DocEntry, DocNum, CardCode) VALUES (7, 7, 'S001');"
                 + "INSERT INTO PDN1 (DocEntry, LineNum, ItemCode, Dscription, Quantity, BaseType, BaseEntry, BaseLine, StorageLocationCode, QualityStatusCode,"
                 + " PmxQuantity, LogisticUnitIdentificationKey, PmxBatchNumber1, PmxBatchNumber2, BestBeforeDate, U_PMX_SSCC, U_PMX_PQY2)"
                 + " VALUES (7, 0, 'A100-M', 'Jacket M', 12, 22, 1, 0, 'D1', 'BLOCKED', '" + received + "', 'LU1', 'B1', 'B2', '2027-06-30', '003123', 2.5)");

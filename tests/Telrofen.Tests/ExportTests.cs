@@ -23,10 +23,10 @@ namespace Telrofen.Tests
             string prefix = today.ToString("yyyyMMdd") + month;
             Assert.Equal(new[]
             {
-                prefix + "0001W26 SX1001                000000102647501122026871234500001620122026000000006",
-                prefix + "0001W26 SX1001                000010102647501122026871234500002320122026000000004",
+                prefix + "0001W26 SX      1001                000000102647501122026871234500001620122026000000006",
+                prefix + "0001W26 SX      1001                000010102647501122026871234500002320122026000000004",
             }, Records(db, "ORD" + month + "001.TXT"));
-            Assert.Equal(new[] { prefix + "0002S27 RW1002                000000102647502122026541234500003115012027000000010" },
+            Assert.Equal(new[] { prefix + "0002S27 RW      1002                000000102647502122026541234500003115012027000000010" },
                 Records(db, "ORD" + month + "002.TXT"));
 
             string exportDate = today.ToString("yyyy-MM-dd");
@@ -57,15 +57,16 @@ namespace Telrofen.Tests
         [Theory]
         [InlineData("UPDATE OPOR SET U_PMX_WB_SEAS = NULL WHERE DocEntry = 2", "De seizoenscode op de bestelling 1002 is niet ingevuld.")]
         [InlineData("UPDATE OCRD SET U_PMX_WB_BRAN = '' WHERE CardCode = 'S002'", "Het merk op de zakenpartner S002 is niet ingevuld.")]
-        public void Export_logs_an_incomplete_order_and_leaves_it_unflagged(string change, string error)
+        public void Export_of_an_incomplete_order_fails_and_flags_nothing(string change, string error)
         {
             var db = new CompanyDatabase();
             db.Execute(change);
 
-            db.Run("export", db.Folder);
+            Assert.EndsWith("Export failed: " + error, db.Run("export", db.Folder).Trim());
 
             Assert.Contains("ERROR SboPurchaseOrderInterface:  " + error, db.Errors);
-            Assert.Equal(new[] { "1|Y", "2|" }, db.Query("SELECT DocEntry, U_PMX_WB_NEXP FROM OPOR ORDER BY DocEntry"));
+            Assert.Equal(new[] { "1|", "2|" }, db.Query("SELECT DocEntry, U_PMX_WB_NEXP FROM OPOR ORDER BY DocEntry"));
+            Assert.Equal(new[] { "WB_LAEX|", "WB_NECM|0", "WB_TNOE|0" }, db.Query("SELECT Code, ConfigValue FROM PMX_CNFG ORDER BY Code"));
         }
     }
 }

@@ -43,11 +43,34 @@ namespace Telrofen.Tests
         public void Import_spreads_a_quantity_over_the_next_matching_order_line()
         {
             var db = new CompanyDatabase();
-            db.Execute("INSERT INTO POR1 (DocEntry, LineNum, ItemCode, Quantity, CodeBars, WhsCode) VALUES (1, 2, 'A100-M', 5, '08712345000016', '01')");
+            db.Execute("INSERT INTO POR1 (DocEntry, LineNum, ItemCode, Quantity, OpenQty, CodeBars, WhsCode) VALUES (1, 2, 'A100-M', 5, 5, '08712345000016', '01')");
 
             Assert.Equal("OPDN_test.csv: goods receipt 1", Import(db, HEADER + "\"S001\",\"1001\",\"8712345000016\",\"I\",\"BOX\",\"1\",\"3\",\"8\"\n"));
 
             Assert.Equal(new[] { "0|6|0", "1|2|2" }, db.Query("SELECT LineNum, Quantity, BaseLine FROM PDN1"));
+        }
+
+        [Fact]
+        public void Import_reads_the_header_after_blank_lines()
+        {
+            var db = new CompanyDatabase();
+
+            Assert.Equal("OPDN_test.csv: goods receipt 1", Import(db, "\n \n" + HEADER + "\"S001\",\"1001\",\"8712345000016\",\"I\",\"BOX\",\"1\",\"3\",\"6\"\n"));
+        }
+
+        [Fact]
+        public void Import_receives_no_more_than_the_open_quantity_of_an_order_line()
+        {
+            var db = new CompanyDatabase();
+            const string LINE_M = "\"S001\",\"1001\",\"8712345000016\",\"I\",\"BOX\",\"1\",\"3\",\"4\"\n";
+            const string LINE_L = "\"S001\",\"1001\",\"8712345000023\",\"I\",\"BOX\",\"1\",\"3\",\"3\"\n";
+
+            Assert.Equal("OPDN_test.csv: goods receipt 1", Import(db, HEADER + LINE_M + LINE_M + LINE_L));
+            Assert.Equal("OPDN_test.csv: goods receipt 2", Import(db, HEADER + LINE_L));
+            Assert.Equal("OPDN_test.csv: The item with EAN Code 08712345000016 is not found in the Purchase Order 1001.", Import(db, HEADER + LINE_M));
+
+            Assert.Equal(new[] { "1|0|4|0", "1|1|2|0", "1|2|3|1", "2|0|1|1" }, db.Query("SELECT DocEntry, LineNum, Quantity, BaseLine FROM PDN1"));
+            Assert.Equal(new[] { "0|C", "0|C", "10|O" }, db.Query("SELECT OpenQty, LineStatus FROM POR1"));
         }
 
         [Theory]
@@ -62,7 +85,7 @@ namespace Telrofen.Tests
         public void Import_errors_write_nothing(string csv, string error)
         {
             var db = new CompanyDatabase();
-            db.Execute("INSERT INTO POR1 (DocEntry, LineNum, ItemCode, Quantity, CodeBars, WhsCode) VALUES (2, 1, 'B200', 5, '05412345000032', '02')");
+            db.Execute("INSERT INTO POR1 (DocEntry, LineNum, ItemCode, Quantity, OpenQty, CodeBars, WhsCode) VALUES (2, 1, 'B200', 5, 5, '05412345000032', '02')");
 
             Assert.Equal("OPDN_test.csv: " + error, Import(db, csv));
 

@@ -64,11 +64,11 @@ namespace Fensanix.Sbo.Garratec.Telrofen.AddOnPlugin.Forms
 
         private void m_createSalesDeliveryButton_Click(object sender, SboButtonEventArgs e)
         {
-            try
+            // Guards against a second click while a run is still busy; the finally clears the
+            // flag of the run that set it, even when an exception occurs.
+            if (m_creatingDeliveries == false)
             {
-                // Guards against a second click while a run is still busy; the outer finally
-                // always clears the flag, even when an exception occurs.
-                if (m_creatingDeliveries == false)
+                try
                 {
                     m_creatingDeliveries = true;
 
@@ -140,6 +140,11 @@ namespace Fensanix.Sbo.Garratec.Telrofen.AddOnPlugin.Forms
                                                                         // the summary query later uses to look up the
                                                                         // document numbers.
                                                                         lCreatedSalesDeliveryKeys.Add(Convert.ToInt32(lSalesDeliveryNoteProvider.AddBO(lSalesDeliveryNoteToCreate)));
+                                                                    }
+
+                                                                    if (lSalesDeliveryNoteToCreate != null)
+                                                                    {
+                                                                        lSalesDeliveryNoteToCreate.Dispose();
                                                                     }
 
                                                                     lSalesDeliveryNoteToCreate = lSalesDeliveryNoteProvider.GetNewBO();
@@ -356,10 +361,10 @@ namespace Fensanix.Sbo.Garratec.Telrofen.AddOnPlugin.Forms
                         }
                     }
                 }
-            }
-            finally
-            {
-                m_creatingDeliveries = false;
+                finally
+                {
+                    m_creatingDeliveries = false;
+                }
             }
         }
 

@@ -27,6 +27,7 @@ using Fensanix.Sbo.Garratec.Telrofen.BusinessObjects.Definitions.Tables;
 
 namespace Fensanix.Sbo.Garratec.Telrofen.Extensions.Interfacing {
   using System;
+  using System.Globalization;
   using System.Linq;
 
   /// <summary>
@@ -63,7 +64,7 @@ namespace Fensanix.Sbo.Garratec.Telrofen.Extensions.Interfacing {
       bool doubleQuotes = true;
       int i = -1;
       // Skips blank lines, and the first non-blank line is the header. i is left on the header
-      // line for the data pass below.
+      // line for the data passes below, and headerLine keeps it for the second one.
       for (; ++i < lines.Length; ) {
         if (string.IsNullOrEmpty(lines[i].Trim())) {
           continue;
@@ -86,6 +87,7 @@ namespace Fensanix.Sbo.Garratec.Telrofen.Extensions.Interfacing {
       if (headerParts == null) {
         throw new Exception("File is empty !");
       }
+      int headerLine = i;
 
       for (int j = 0; j < headerParts.Length; j++) {
         headerParts[j] = headerParts[j].Trim(' ', '\t', '\"', '\'').ToLower();
@@ -181,7 +183,10 @@ namespace Fensanix.Sbo.Garratec.Telrofen.Extensions.Interfacing {
               poNumbers.Add(lineParts[fileColumns[Definitions.COLUMN_DOCNUM]]);
           }
 
-          // If every line is blank, both IN lists are empty and the query is not valid SQL.
+          // With no data lines there is nothing to receive, and empty IN lists are not valid SQL.
+          if (poNumbers.Count == 0)
+            return result;
+
           string sqlGetDocInfoForEanCodes = BuildQuery.GetDocumentInfoForEanCodesAndPoNumbers(eanCodes, poNumbers,
             conn.DbCultureInfo);
 
@@ -196,7 +201,7 @@ namespace Fensanix.Sbo.Garratec.Telrofen.Extensions.Interfacing {
               info.BaseEntry = rs.GetTypedValue<int>("DocEntry");
               info.BaseLine = rs.GetTypedValue<int>("LineNum");
               info.ItemCode = rs.GetTypedValue<string>("ItemCode");
-              info.Quantity = rs.GetTypedValue<double>("Quantity");
+              info.Quantity = rs.GetTypedValue<double>("OpenQty");
               info.WarehouseCode = rs.GetTypedValue<string>("WhsCode");
 
               poCardMap[docNum].Add(info);
@@ -214,7 +219,7 @@ namespace Fensanix.Sbo.Garratec.Telrofen.Extensions.Interfacing {
           SboPurchaseDeliveryNoteProvider pdProvider = new SboPurchaseDeliveryNoteProvider(conn);
 
           // Build all deliveries from the file
-          for (i = 0; ++i < lines.Length; ) {
+          for (i = headerLine; ++i < lines.Length; ) {
             if (string.IsNullOrEmpty(lines[i].Trim()))
               continue;
 
@@ -238,12 +243,11 @@ namespace Fensanix.Sbo.Garratec.Telrofen.Extensions.Interfacing {
             string numAtCard = lineParts[fileColumns[Definitions.COLUMN_NUMATCARD]];
             string logisticCarrier = lineParts[fileColumns[Definitions.COLUMN_WB_LOGCAR]];
             string colli = lineParts[fileColumns[Definitions.COLUMN_WB_COLLI]];
-            // The weight and quantity parses use the current culture, so a decimal point or comma
-            // must match the machine's settings.
-            double weight = double.Parse(lineParts[fileColumns[Definitions.COLUMN_WB_WGHTKG]]);
+            // The weight and quantity are read with a decimal point, whatever the machine's settings.
+            double weight = double.Parse(lineParts[fileColumns[Definitions.COLUMN_WB_WGHTKG]], CultureInfo.InvariantCulture);
 
             string eanCode = lineParts[fileColumns[Definitions.COLUMN_CODEBARS]];
-            double qty = double.Parse(lineParts[fileColumns[Definitions.COLUMN_QUANTITY]]);
+            double qty = double.Parse(lineParts[fileColumns[Definitions.COLUMN_QUANTITY]], CultureInfo.InvariantCulture);
 
             //eanCode remove ' and left zero
             eanCode = eanCode.Replace("'", "");
@@ -285,12 +289,13 @@ namespace Fensanix.Sbo.Garratec.Telrofen.Extensions.Interfacing {
             // open quantity. Importing 10 against lines of 6 and 6 gives 6 and 4. Any quantity
             // left over is dropped without an error.
             foreach (DocumentLineInfo lineInfo in poCardMap[docNum]) {
-              // The PO line quantities are never reduced, so two CSV lines for the same EAN can
-              // each use up the same PO line again.
+              // What a line takes is subtracted from the PO line's open quantity, so two CSV lines
+              // for the same EAN do not use up the same PO line twice.
               if (itemCode == lineInfo.ItemCode && lineInfo.Quantity > 0 && remQty > 0) {
                 DocumentLineInfo docLineInfo = new DocumentLineInfo();
                 double rowQty = Math.Min(remQty, lineInfo.Quantity);
                 remQty -= rowQty;
+                lineInfo.Quantity -= rowQty;
                 docLineInfo.Quantity = rowQty;
                 docLineInfo.BaseLine = lineInfo.BaseLine;
                 docLineInfo.BaseEntry = lineInfo.BaseEntry;
@@ -360,7 +365,7 @@ namespace Fensanix.Sbo.Garratec.Telrofen.Extensions.Interfacing {
         result.Append(" , ");
         result.Append(SqlCommandHelper.EscapeTableColumnName("POR1", "LineNum"));
         result.Append(" , ");
-        result.Append(SqlCommandHelper.EscapeTableColumnName("POR1", "Quantity"));
+        result.Append(SqlCommandHelper.EscapeTableColumnName("POR1", "OpenQty"));
         result.Append(" , ");
         result.Append(SqlCommandHelper.EscapeTableColumnName("POR1", "WhsCode"));
         result.Append(" FROM ");
@@ -401,6 +406,12 @@ namespace Fensanix.Sbo.Garratec.Telrofen.Extensions.Interfacing {
             poNumberPrefix = ", ";
         }
         result.Append(" ) ");
+
+        // Only open PO lines can still be received.
+        result.Append(" AND ");
+        result.Append(SqlCommandHelper.EscapeTableColumnName("POR1", "LineStatus"));
+        result.Append(" = ");
+        result.Append(SqlCommandHelper.FormatAndEscapeColumnValue("O", cultInfo));
 
         return result.ToString();
       }

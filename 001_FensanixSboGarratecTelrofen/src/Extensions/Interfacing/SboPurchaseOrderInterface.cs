@@ -70,8 +70,8 @@ namespace Fensanix.Sbo.Garratec.Telrofen.Extensions.Interfacing {
     /// <param name="conn"></param>
     /// <returns>false if nothing found to export, otherwise true</returns>
     public bool ExportAll(PmxDbConnection conn, FileCompleteDelegate fileCompleteDelegate) {
-      // Flag updates and counter updates share one transaction scope. The scope is completed even
-      // after a caught exception, so any rows already flagged stay committed.
+      // Flag updates and counter updates share one transaction scope. An exception leaves the
+      // scope uncompleted, so no order is flagged and the counters stay as they were.
       using (var scope = PmxDbConnection.GetNewTransactionScope()) {
         try {
           var exportedDocEntries = new List<int>();
@@ -203,9 +203,9 @@ namespace Fensanix.Sbo.Garratec.Telrofen.Extensions.Interfacing {
               if (string.IsNullOrEmpty(cdlGross)) {
                 throw new Exception(string.Format("Het merk op de zakenpartner {0} is niet ingevuld.", newCardCode));
               }
-              // Fills two positions, yet the next commented field starts at position 29, so the
-              // record does not match those position comments.
               currFileContent.Append(cdlGross.PadLeft(2, ' '));
+              // 23 - 28 leeg
+              currFileContent.Append(string.Empty.PadLeft(6, ' '));
               // 29 – 48 Artikelnummer (benodigdheden/inkooporders/Artikelnummer boven de lijst)
               currFileContent.Append(docNum.PadRight(20, ' '));
 
@@ -268,8 +268,9 @@ namespace Fensanix.Sbo.Garratec.Telrofen.Extensions.Interfacing {
             SetGlobalData(exportCurrDayTotalCnt, exportCurrDayCnt, currDateUtc, conn);
           }
         } catch (Exception ex) {
-          // Errors are logged and swallowed, and the method still returns true.
+          // Errors are logged and passed on to the caller.
           s_log.Error("", ex);
+          throw;
         }
 
         scope.Complete();
