@@ -26,7 +26,7 @@ namespace Fensanix.Sbo.Garratec.Telrofen.BusinessObjects.Definitions.Tables {
 			}
 
 			/// <summary>
-			/// Filled from the weight column through double.Parse with the current culture.
+			/// Filled from the weight column through double.Parse with the invariant culture.
 			/// </summary>
 			public static class Weight {
 				public const string NAME = "U_PMX_WB_WGHTKG";
