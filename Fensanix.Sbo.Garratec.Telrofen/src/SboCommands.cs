@@ -22,7 +22,7 @@ namespace Fensanix.Sbo.Garratec.Telrofen
             var sb = new System.Text.StringBuilder();
 
             // Alias van het hoofdartikel
-            string utlPlaats = "T1";
+            string itemParent = "T1";
 
             sb.AppendFormat("SELECT {0}", SqlCommandHelper.EscapeTableColumnName("OPOR", "CardCode"));             //SAP Code leverancier
             sb.AppendFormat(", {0}", SqlCommandHelper.EscapeTableColumnName("OPOR", "CardName"));                   //Naam leverancier
@@ -44,7 +44,7 @@ namespace Fensanix.Sbo.Garratec.Telrofen
             sb.AppendFormat(", {0}", SqlCommandHelper.EscapeTableColumnName("OCRD", "U_PMX_WB_BRAN"));              //Leverancier Merk
             // Taken from the parent item alias, not from the line's own item, so it is null when
             // the item has no parent.
-            sb.AppendFormat(", {0}", SqlCommandHelper.EscapeTableColumnName(utlPlaats, "SuppCatNum"));              //Zaak of catalogus nr. bij leverancier
+            sb.AppendFormat(", {0}", SqlCommandHelper.EscapeTableColumnName(itemParent, "SuppCatNum"));             //Zaak of catalogus nr. bij leverancier
 
             sb.AppendFormat(", {0}", SqlCommandHelper.EscapeTableColumnName("OITM", "U_CTX_PITM"));                 //Item hoofdartikel van gekoppeld sizechart
             sb.AppendFormat(", {0}", SqlCommandHelper.EscapeTableColumnName("OITM", "U_PMX_WB_SICH"));              //Item koppeling product-sizechart
@@ -63,8 +63,8 @@ namespace Fensanix.Sbo.Garratec.Telrofen
             sb.AppendFormat(" ON {0} = {1}", SqlCommandHelper.EscapeTableColumnName("POR1", "ItemCode"), SqlCommandHelper.EscapeTableColumnName("OITM", "ItemCode"));
             // The second OITM join needs the alias because OITM is already joined; being a LEFT
             // JOIN, lines whose item has no parent item are kept.
-            sb.AppendFormat("\r\n LEFT JOIN {0} {1}", SqlCommandHelper.EscapeTableName("OITM"), SqlCommandHelper.EscapeTableName(utlPlaats));
-            sb.AppendFormat(" ON {0} = {1}", SqlCommandHelper.EscapeTableColumnName(utlPlaats, "ItemCode"), SqlCommandHelper.EscapeTableColumnName("OITM", "U_CTX_PITM"));
+            sb.AppendFormat("\r\n LEFT JOIN {0} {1}", SqlCommandHelper.EscapeTableName("OITM"), SqlCommandHelper.EscapeTableName(itemParent));
+            sb.AppendFormat(" ON {0} = {1}", SqlCommandHelper.EscapeTableColumnName(itemParent, "ItemCode"), SqlCommandHelper.EscapeTableColumnName("OITM", "U_CTX_PITM"));
 
             sb.AppendFormat("\r\n WHERE {0} = {1}", SqlCommandHelper.EscapeTableColumnName("OPOR", "DocStatus"), SqlCommandHelper.FormatAndEscapeColumnValue("O", CultureInfo.InvariantCulture));
             // The IS NULL branch is needed because "<> 'Y'" is not true for NULL, so documents

@@ -44,7 +44,7 @@ namespace Fensanix.Sbo.Garratec.Telrofen.Extensions.Interfacing {
 
     public string[] GetFiles(string inputPath) {
       // Picks up only files whose names start with OPDN_ and end in .csv.
-      return Directory.GetFiles(inputPath, string.Format("OPDN_*.csv"));
+      return Directory.GetFiles(inputPath, "OPDN_*.csv");
     }
 
     public int ImportPurchaseDelivery(string filePath, SboConnection conn) {
@@ -142,7 +142,7 @@ namespace Fensanix.Sbo.Garratec.Telrofen.Extensions.Interfacing {
           Collection<string> eanCodes = new Collection<string>();
           Dictionary<string, string> eanCodeItemCodeMap = new Dictionary<string, string>();
           Collection<string> poNumbers = new Collection<string>();
-          Dictionary<int, Collection<DocumentLineInfo>> poCardMap = new Dictionary<int, Collection<DocumentLineInfo>>();
+          Dictionary<int, Collection<DocumentLineInfo>> poLinesMap = new Dictionary<int, Collection<DocumentLineInfo>>();
 
           // checking all ean codes
           while (++i < lines.Length) {
@@ -194,8 +194,8 @@ namespace Fensanix.Sbo.Garratec.Telrofen.Extensions.Interfacing {
             while (!rs.EoF) {
               // értékek max  EAN > ItemCode
               int docNum = rs.GetTypedValue<int>("DocNum");
-              if (!poCardMap.ContainsKey(docNum))
-                poCardMap.Add(docNum, new Collection<DocumentLineInfo>());
+              if (!poLinesMap.ContainsKey(docNum))
+                poLinesMap.Add(docNum, new Collection<DocumentLineInfo>());
 
               DocumentLineInfo info = new DocumentLineInfo();
               info.BaseEntry = rs.GetTypedValue<int>("DocEntry");
@@ -204,7 +204,7 @@ namespace Fensanix.Sbo.Garratec.Telrofen.Extensions.Interfacing {
               info.Quantity = rs.GetTypedValue<double>("OpenQty");
               info.WarehouseCode = rs.GetTypedValue<string>("WhsCode");
 
-              poCardMap[docNum].Add(info);
+              poLinesMap[docNum].Add(info);
 
               // The EAN map is not tied to any PO. An EAN maps to the first item code returned,
               // whichever order it came from.
@@ -281,14 +281,14 @@ namespace Fensanix.Sbo.Garratec.Telrofen.Extensions.Interfacing {
 
             // This check runs after the delivery object has been created. The finally block
             // disposes it when the exception is thrown.
-            if (!poCardMap.ContainsKey(docNum)) {
+            if (!poLinesMap.ContainsKey(docNum)) {
               throw new Exception(string.Format("Line {0}: document number {1} not found in SAP.", i + 1, docNum));
             }
 
             // The quantity is spread across matching PO lines in query order, each capped at its
             // open quantity. Importing 10 against lines of 6 and 6 gives 6 and 4. Any quantity
             // left over is dropped without an error.
-            foreach (DocumentLineInfo lineInfo in poCardMap[docNum]) {
+            foreach (DocumentLineInfo lineInfo in poLinesMap[docNum]) {
               // What a line takes is subtracted from the PO line's open quantity, so two CSV lines
               // for the same EAN do not use up the same PO line twice.
               if (itemCode == lineInfo.ItemCode && lineInfo.Quantity > 0 && remQty > 0) {

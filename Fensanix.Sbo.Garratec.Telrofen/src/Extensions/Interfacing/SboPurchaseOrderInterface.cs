@@ -16,6 +16,7 @@ namespace Fensanix.Sbo.Garratec.Telrofen.Extensions.Interfacing {
   using Fensanix.Sbo.Garratec.Data.Extensions.Interfacing;
   using Fensanix.Sbo.Garratec.Data.FensanixSboExtensions.Interfacing;
   using Fensanix.Sbo.Garratec.Data.TableDefinitions.Interfacing;
+  using Fensanix.Sbo.Garratec.Telrofen.BusinessObjects.Definitions;
 
   /// <summary>
   /// Builds the fixed-width TXT order export, one file per supplier, and stores the export
@@ -76,11 +77,10 @@ namespace Fensanix.Sbo.Garratec.Telrofen.Extensions.Interfacing {
         try {
           var exportedDocEntries = new List<int>();
 
-          // Local time, despite the name. It is used for the file name, the record date and the
-          // month comparison.
-          DateTime currDateUtc = DateTime.Now;
-          int exportCurrDayCnt = 0;
-          int exportCurrDayTotalCnt = 0;
+          // Local time, used for the file name, the record date and the month comparison.
+          DateTime currDate = DateTime.Now;
+          int exportCurrMonthCnt = 0;
+          int exportTotalCnt = 0;
           // Starts as now, so a missing WB_LAEX row does not reset the monthly counter.
           DateTime? exportLastDate = DateTime.Now;
 
@@ -89,17 +89,17 @@ namespace Fensanix.Sbo.Garratec.Telrofen.Extensions.Interfacing {
           using (ISboRecordset rs = SboRecordsetHelper.RunQuery(s_log, qGetGlobalData, conn)) {
             while (rs.EoF == false) {
               if (string.IsNullOrEmpty(rs.GetTypedValue<string>("ConfigValue")) == false) {
-                if (rs.GetTypedValue<string>("Code") == "WB_LAEX") // Last Export 
+                if (rs.GetTypedValue<string>("Code") == PmxConfiguration.LAST_EXPORT) // Last Export 
                 {
                   // Throws FormatException unless the stored value is exactly eight digits in
-                  // yyyyMMdd form. The catch below then logs it and the export is skipped.
+                  // yyyyMMdd form. The catch below then logs it and passes it on.
                   exportLastDate = DateTime.ParseExact(rs.GetTypedValue<string>("ConfigValue"), "yyyyMMdd", null);
-                } else if (rs.GetTypedValue<string>("Code") == "WB_NECM") // Number of Exports Current Month
+                } else if (rs.GetTypedValue<string>("Code") == PmxConfiguration.NUMBER_OF_EXPORT_CURRENT_MONTH) // Number of Exports Current Month
                   {
-                  exportCurrDayCnt = Convert.ToInt32(rs.GetTypedValue<string>("ConfigValue"));
-                } else if (rs.GetTypedValue<string>("Code") == "WB_TNOE") // Total Number of Exports
+                  exportCurrMonthCnt = Convert.ToInt32(rs.GetTypedValue<string>("ConfigValue"));
+                } else if (rs.GetTypedValue<string>("Code") == PmxConfiguration.TOTAL_NUMBER_OF_EXPORT) // Total Number of Exports
                   {
-                  exportCurrDayTotalCnt = Convert.ToInt32(rs.GetTypedValue<string>("ConfigValue"));
+                  exportTotalCnt = Convert.ToInt32(rs.GetTypedValue<string>("ConfigValue"));
                 }
               }
               rs.MoveNext();
@@ -107,13 +107,13 @@ namespace Fensanix.Sbo.Garratec.Telrofen.Extensions.Interfacing {
           }
 
           // If last export was not in the current month, then resetting the number of exports this month.
-          if (exportLastDate.HasValue == false || exportLastDate.Value.ToString("yyyyMM") != currDateUtc.ToString("yyyyMM")) {
-            exportCurrDayCnt = 0;
+          if (exportLastDate.HasValue == false || exportLastDate.Value.ToString("yyyyMM") != currDate.ToString("yyyyMM")) {
+            exportCurrMonthCnt = 0;
           }
 
           // Get data to export
-          string qGetPropertyCellOrderData = SboCommands.GetPurchaseOrderDataToExport();
-          using (ISboRecordset rs = SboRecordsetHelper.RunQuery(s_log, qGetPropertyCellOrderData, conn)) {
+          string qGetPurchaseOrderDataToExport = SboCommands.GetPurchaseOrderDataToExport();
+          using (ISboRecordset rs = SboRecordsetHelper.RunQuery(s_log, qGetPurchaseOrderDataToExport, conn)) {
             // Exit function if no purchase orders found
             if (rs.EoF) {
               // Returns false without touching the counters when there are no orders.
@@ -150,14 +150,14 @@ namespace Fensanix.Sbo.Garratec.Telrofen.Extensions.Interfacing {
                 currDocEntry = 0;
                 // Both counters increase once per supplier file, not once per run. Three suppliers
                 // add 3.
-                exportCurrDayTotalCnt++;
-                exportCurrDayCnt++;
+                exportTotalCnt++;
+                exportCurrMonthCnt++;
 
                 // With a monthly count of 7 in March 2024, the name is ORD2403007.TXT. From 1000
                 // onward the padding no longer fixes the width.
                 currFileName =
                     StringHelper.MakeValidFileName(
-                        string.Format("ORD{1:yyMM}{0}.TXT", exportCurrDayCnt.ToString().PadLeft(3, '0'), currDateUtc));
+                        string.Format("ORD{1:yyMM}{0}.TXT", exportCurrMonthCnt.ToString().PadLeft(3, '0'), currDate));
                 currFileContent = new StringBuilder();
               }
 
@@ -184,10 +184,10 @@ namespace Fensanix.Sbo.Garratec.Telrofen.Extensions.Interfacing {
               // *** FAJL TARTALOM GENERALAS ***
 
               // 1 - 8
-              currFileContent.Append(currDateUtc.ToString("yyyyMMdd"));
+              currFileContent.Append(currDate.ToString("yyyyMMdd"));
 
               // 9 - 16 Belegnummernkreis
-              currFileContent.Append(currDateUtc.ToString("yyMM") + exportCurrDayTotalCnt.ToString(Defs.FileCulture).PadLeft(4, '0'));
+              currFileContent.Append(currDate.ToString("yyMM") + exportTotalCnt.ToString(Defs.FileCulture).PadLeft(4, '0'));
 
               // 17 - 20 Saisoncode (Stammdaten/Artikel/Artikelmerkmale/Telrofen/Saison)
               string saisonCode = Convert.ToString(rs["U_PMX_WB_SEAS"], Defs.FileCulture);
@@ -199,11 +199,11 @@ namespace Fensanix.Sbo.Garratec.Telrofen.Extensions.Interfacing {
               currFileContent.Append(saisonCode.PadRight(4, ' '));
 
               // 21 - 22 Merkcode (Stammdaten/Artikel/Artikelmerkmale/Telrofen/Merk)
-              string cdlGross = Convert.ToString(rs["U_PMX_WB_BRAN"], Defs.FileCulture);
-              if (string.IsNullOrEmpty(cdlGross)) {
+              string brandCode = Convert.ToString(rs["U_PMX_WB_BRAN"], Defs.FileCulture);
+              if (string.IsNullOrEmpty(brandCode)) {
                 throw new Exception(string.Format("Het merk op de zakenpartner {0} is niet ingevuld.", newCardCode));
               }
-              currFileContent.Append(cdlGross.PadLeft(2, ' '));
+              currFileContent.Append(brandCode.PadLeft(2, ' '));
               // 23 - 28 leeg
               currFileContent.Append(string.Empty.PadLeft(6, ' '));
               // 29 – 48 Artikelnummer (benodigdheden/inkooporders/Artikelnummer boven de lijst)
@@ -265,7 +265,7 @@ namespace Fensanix.Sbo.Garratec.Telrofen.Extensions.Interfacing {
             }
 
             // Global values
-            SetGlobalData(exportCurrDayTotalCnt, exportCurrDayCnt, currDateUtc, conn);
+            SetGlobalData(exportTotalCnt, exportCurrMonthCnt, currDate, conn);
           }
         } catch (Exception ex) {
           // Errors are logged and passed on to the caller.
