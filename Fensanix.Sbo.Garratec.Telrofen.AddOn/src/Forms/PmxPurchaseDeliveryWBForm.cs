@@ -32,7 +32,7 @@ namespace Fensanix.Sbo.Garratec.Telrofen.AddOnPlugin.Forms
         {
             public const int DOC_ENTRY_DATA_TABLE_INDEX = 0;
             public const int SPACING_BUTTONS = 5;
-            public const string WEIGH_REPORT_BUTTON_ID = "PMX_WB_01";
+            public const string CREATE_SALES_DELIVERY_BUTTON_ID = "PMX_WB_01";
             public const string COPY_FROM_BUTTON_ID = "10000330";
             public const string MATRIX_ID = "38";
         }
@@ -51,7 +51,7 @@ namespace Fensanix.Sbo.Garratec.Telrofen.AddOnPlugin.Forms
 
             m_copyFromControl = this.Controls.Get<SboControl>(Definitions.COPY_FROM_BUTTON_ID);
             m_itemMatrix = this.Controls.Get<SboMatrix>(Definitions.MATRIX_ID);
-            m_createSalesDeliveryButton = this.Controls.Add<SboButton>(Definitions.WEIGH_REPORT_BUTTON_ID);
+            m_createSalesDeliveryButton = this.Controls.Add<SboButton>(Definitions.CREATE_SALES_DELIVERY_BUTTON_ID);
             m_createSalesDeliveryButton.Left = 280;
             m_createSalesDeliveryButton.Width = 125;
             m_createSalesDeliveryButton.Caption = "Maak verkoopslevering";
@@ -116,11 +116,10 @@ namespace Fensanix.Sbo.Garratec.Telrofen.AddOnPlugin.Forms
 
                                                             while (lRecordSet.EoF == false)
                                                             {
-                                                                int lPurchaseOrderDocEntry = lRecordSet.GetTypedValue<int>("BaseEntry");
-                                                                int lPurchaseOrderLineNumber = lRecordSet.GetTypedValue<int>("BaseLine");
-                                                                int lPurchaseOrderDocNumber = lRecordSet.GetTypedValue<int>("DocEntry");
-                                                                int lPurchaseOrderLineNum = lRecordSet.GetTypedValue<int>("LineNum");
-                                                                string lSupplierCode = lRecordSet.GetTypedValue<string>("CardCode");
+                                                                int lSalesOrderDocEntry = lRecordSet.GetTypedValue<int>("BaseEntry");
+                                                                int lSalesOrderLineNumber = lRecordSet.GetTypedValue<int>("BaseLine");
+                                                                int lPurchaseDeliveryLineNum = lRecordSet.GetTypedValue<int>("LineNum");
+                                                                string lCustomerCode = lRecordSet.GetTypedValue<string>("CardCode");
                                                                 int lTransportationCode = lRecordSet.GetTypedValue<int>("TrnspCode");
                                                                 double lQuantity = lRecordSet.GetTypedValue<double>("Quantity");
 
@@ -129,7 +128,7 @@ namespace Fensanix.Sbo.Garratec.Telrofen.AddOnPlugin.Forms
                                                                 // one. This assumes the query returns rows grouped
                                                                 // by BaseEntry, otherwise one order can be split
                                                                 // over several deliveries.
-                                                                if (lLastSalesOrderEntry.HasValue == false || lLastSalesOrderEntry.Value != lPurchaseOrderDocEntry)
+                                                                if (lLastSalesOrderEntry.HasValue == false || lLastSalesOrderEntry.Value != lSalesOrderDocEntry)
                                                                 {
                                                                     // A delivery with no lines is dropped rather than
                                                                     // added, for example when no receipt line matched
@@ -148,9 +147,9 @@ namespace Fensanix.Sbo.Garratec.Telrofen.AddOnPlugin.Forms
                                                                     }
 
                                                                     lSalesDeliveryNoteToCreate = lSalesDeliveryNoteProvider.GetNewBO();
-                                                                    lSalesDeliveryNoteToCreate.CardCode = lSupplierCode;
+                                                                    lSalesDeliveryNoteToCreate.CardCode = lCustomerCode;
                                                                     lSalesDeliveryNoteToCreate.TransportationCode = lTransportationCode;
-                                                                    lLastSalesOrderEntry = lPurchaseOrderDocEntry;
+                                                                    lLastSalesOrderEntry = lSalesOrderDocEntry;
                                                                 }
 
                                                                 // A row only adds a line when a receipt line has the
@@ -159,12 +158,12 @@ namespace Fensanix.Sbo.Garratec.Telrofen.AddOnPlugin.Forms
                                                                 // line.
                                                                 foreach (PmxPurchaseDeliveryNoteLine item in lPurchaseDelivery.Lines)
                                                                 {
-                                                                    if (item.LineNum == lPurchaseOrderLineNum)
+                                                                    if (item.LineNum == lPurchaseDeliveryLineNum)
                                                                     {
                                                                         PmxSalesDeliveryNoteLine lSalesDeliveryNoteLine = lSalesDeliveryNoteProvider.GetNewAddedDocumentLine(lSalesDeliveryNoteToCreate);
 
-                                                                        lSalesDeliveryNoteLine.BaseEntry = lPurchaseOrderDocEntry;
-                                                                        lSalesDeliveryNoteLine.BaseLine = lPurchaseOrderLineNumber;
+                                                                        lSalesDeliveryNoteLine.BaseEntry = lSalesOrderDocEntry;
+                                                                        lSalesDeliveryNoteLine.BaseLine = lSalesOrderLineNumber;
                                                                         lSalesDeliveryNoteLine.BaseType = SboLinkDocumentType.OrdersPM;
                                                                         lSalesDeliveryNoteLine.ItemCode = item.ItemCode;
                                                                         lSalesDeliveryNoteLine.ItemDescription = item.ItemDescription;
@@ -199,12 +198,12 @@ namespace Fensanix.Sbo.Garratec.Telrofen.AddOnPlugin.Forms
                                                                             bool skip = false;
                                                                             double valueTemp;
 
-                                                                            foreach (String item2 in arrPmxO)
+                                                                            foreach (String pmxPart in arrPmxO)
                                                                             {
                                                                                 // Each part must parse as a double; a blank or
                                                                                 // non-numeric part throws here and the whole run
                                                                                 // ends in the catch below.
-                                                                                sum = sum + Convert.ToDouble(item2);
+                                                                                sum = sum + Convert.ToDouble(pmxPart);
 
                                                                             }
                                                                             // A quantity equal to or above the total keeps the
@@ -383,7 +382,7 @@ namespace Fensanix.Sbo.Garratec.Telrofen.AddOnPlugin.Forms
 
                 // Keeps the button 5 pixels to the left of the copy-from button on the same row;
                 // this runs on every resize because the system form moves its own controls.
-                m_createSalesDeliveryButton.Location = new System.Drawing.Point(m_copyFromControl.Left - 5 - m_createSalesDeliveryButton.Width, m_copyFromControl.Top);
+                m_createSalesDeliveryButton.Location = new System.Drawing.Point(m_copyFromControl.Left - Definitions.SPACING_BUTTONS - m_createSalesDeliveryButton.Width, m_copyFromControl.Top);
             }
         }
 
